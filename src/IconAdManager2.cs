@@ -1,0 +1,146 @@
+using UnityEngine;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System;
+using UnityEngine.SocialPlatforms;
+
+public class IconAdManager2 : MonoBehaviour {
+	
+	[System.NonSerialized]
+	public string default_iOS_URL;
+	[System.NonSerialized]
+	public string default_Android_URL;
+    
+	public int    reflashTime;
+	public string iOS_textURL;
+	public string Android_textURL;
+	public GameObject iconText;  // 広告のテキスト
+	public GameObject iconImage; // 広告の画像
+    
+	private List<IconData> iconData = new List<IconData>();
+	private int iconNo = -1;
+	private int numOfLine = -1;
+
+    // 広告のデータ
+	public struct IconData
+	{
+		public string text;
+		public string iconURL;
+		public string iOSURL;
+		public string androidURL;
+	};
+	
+	void Start()
+	{
+		StartCoroutine( "iconDataLoad" );
+	}
+	
+	void Update()
+	{
+	}
+	
+	/** データ読み込み */
+	IEnumerator iconDataLoad()
+	{
+		WWW www = new WWW( Android_textURL + "?p=" + System.DateTime.Now.ToString( "yyMMddHHmmssfff" ) );
+		yield return www;
+        
+		if( www.error == null ) // ネット接続OK時
+		{
+			numOfLine = 0;
+			StringReader reader = new StringReader( www.text );
+			
+			while( reader.Peek() > -1 ) // データ読み込み
+			{
+				string line = reader.ReadLine(); // 1行読込
+				string[] values = line.Split( ',' ); // カンマ区切りを配列に格納
+				if( numOfLine > 0 )
+				{
+					IconData data;
+					data.text       = values[0];
+					data.iconURL    = values[1];
+					data.iOSURL     = values[2];
+					data.androidURL = values[3];
+					iconData.Add( data );
+				}
+				numOfLine++;
+			}
+            
+			numOfLine--;
+			if( numOfLine > 0 )
+			{
+				iconNo = UnityEngine.Random.Range( 0, numOfLine ); // マシン内の何行目読むか
+				StartCoroutine( "iconImageLoad" );
+			}
+		}
+		//////////オフライン時/////////////////
+		else
+		{
+			iconImage.SetActive( true );
+			iconText.SetActive( true );
+		}
+	}
+	
+	/** 画像読み込み */
+	IEnumerator iconImageLoad()
+	{
+		WWW www = new WWW( iconData[iconNo].iconURL + "?p=" + System.DateTime.Now.ToString( "yyMMddHHmmssfff" ) );
+		yield return www;
+        
+		if( www.error == null )
+		{
+			Texture2D tex = www.texture;
+			
+			// テクスチャを生成
+			Sprite sprite = Sprite.Create( tex, new Rect( 0, 0, tex.width, tex.height ), new Vector2( 0.5f, 0.5f ) );
+			iconImage.GetComponent<UI2DSprite>().sprite2D = sprite;
+			
+			iconImage.SetActive( true );
+			
+			iconText.GetComponent<UILabel>().text = iconData[iconNo].text.Replace( "#", "\n" );
+			iconText.SetActive( true );
+			
+			if( reflashTime > 0 )
+			{
+				Invoke( "changeIconAD", reflashTime );
+			}
+		}
+		//////////オフライン時/////////////////
+		else
+		{
+			iconImage.SetActive( true );
+			iconText.SetActive( true );
+		}
+	}
+
+    /** 再広告 */ 
+	public void changeIconAD()
+	{
+		if( numOfLine > 1 )
+        {
+			iconNo++;
+			if( iconNo >= numOfLine )
+			{
+				iconNo = 0;
+			}
+			
+			StartCoroutine( "iconImageLoad" );
+		}
+	}
+	
+	/** URL開く */
+	public void pushIconAD()
+	{
+		if( numOfLine < 1 )
+		{
+			Analytics.changeScreen( "IconAD Push : " + default_Android_URL );
+			Application.OpenURL( default_Android_URL );
+		}
+		else
+		{
+			Analytics.changeScreen( "IconAD Push : " + iconData[iconNo].androidURL );
+			Application.OpenURL( iconData[iconNo].androidURL );
+		}
+	}
+}
