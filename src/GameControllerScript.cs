@@ -177,7 +177,8 @@ public class GameControllerScript : MonoBehaviour {
 		CHENGE_SCENE_AFTER,
 		GET_COIN,
 		GET_COIN_AFTER,
-		TUTORIAL_FINISHED
+		TUTORIAL_FINISHED,
+		GET_ITEM_CLOSE_AFTERE = CHENGE_SCENE
 	}
 
 	//origin of game init 

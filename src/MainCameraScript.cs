@@ -1306,7 +1306,8 @@ public class MainCameraScript : MonoBehaviour
     {
         NONE,
         UNLOCK,
-        ALIEN
+        ALIEN,
+        ZOOMUP
     }
 
     public void showCompMess()
