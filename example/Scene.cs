@@ -166,6 +166,11 @@ public class Scene
 		Button("PRButton1", "IconAd1", "pushIconAD");
 		Button("PRButton2", "IconAd2", "pushIconAD");
 
+		foreach (string n in new[] { "getBtn", "bonusLabel", "bonusLabel2", "bonusCoin", "presentBox", "bonusBack" })
+			objects[n].transform.SetParent(objects["bonusPanel"].transform, false);
+		foreach (string n in new[] { "LButton", "RButton", "GButton" })
+			objects[n].transform.SetParent(objects["CollectWindowBtns"].transform, false);
+
 		Wire();
 
 		// What the wiring by name can't tell: arrays, look-alike names and inspector numbers.
