@@ -1077,6 +1077,7 @@ public class GameControllerScript : MonoBehaviour {
 				if (val > 0 && tmp.name == "Capsule(Clone)" && tmp.GetComponent<Capsule>().isBonusCapsule == false) {
 					tmp.GetComponent<Capsule>().isBonusCapsule = true;
 					val--;
+					numOfBonusCapsule++;
 				}
 			}
 		}
