@@ -60,7 +60,6 @@ namespace UnityEngine
 			return copy;
 		}
 
-		public GameObject gameObject { get { return this; } }
 		public bool activeSelf { get { return active; } }
 		public bool activeInHierarchy { get { return active && !destroyed && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); } }
 		public void SetActive(bool value) { active = value; }
@@ -323,7 +322,6 @@ namespace UnityEngine
 	public static class Debug
 	{
 		public static int exceptions;
-		public static void Log(object message) { Console.WriteLine(message); }
 		public static void LogException(Exception e)
 		{
 			exceptions++;
