@@ -28,7 +28,7 @@ namespace UnityEngine
 			return original is GameObject ? copy as T : map[original] as T;
 		}
 
-		public static void Destroy(Object obj) { Engine.doomed.Add(obj); }
+		public static void Destroy(Object obj) { if (obj != null) Engine.doomed.Add(obj); }
 		public static void Destroy(Object obj, float t) { Engine.After(t, null, () => Destroy(obj)); }
 		public static void DestroyObject(Object obj) { Destroy(obj); }
 	}
