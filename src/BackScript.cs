@@ -138,7 +138,7 @@ public class BackScript : MonoBehaviour
     //背景キャラクターセット(起動時のみ使用)
     private void setBackChar()
     {
-        for (int i = 0; i < this.backCharSet.GetUpperBound(0); i++)
+        for (int i = 0; i < this.backCharSet.GetUpperBound(0) + 1; i++)
         {
             backCharSet[i].SetActive(false);
         }
