@@ -108,7 +108,7 @@ public class Scene
 		Obj("itemPic", SR, Gif);
 		for (int i = 1; i <= 4; i++) Obj("outline" + i, SR, typeof(UI2DSprite));
 		Obj("mesWindow", typeof(MesWindow)).transform.localScale = new Vector3(5, 0, 1);
-		Obj("collectWindow", -7, 0, 0, true, typeof(CollectWindow), typeof(Rigidbody));
+		Obj("collectWindow", -7, 0, -0.5f, true, typeof(CollectWindow), typeof(Rigidbody));
 		Obj("CollectWindowBtns", -2, 0, 0, true);
 		Obj("gameFeatWindow").transform.localScale = new Vector3(0, 5, 1);
 		Off("demoPanel", typeof(DemoPanelScript), W);
@@ -120,7 +120,7 @@ public class Scene
 		Obj("admob", typeof(AdMob));
 		Obj("IconAd1", typeof(IconAdManager));
 		Obj("IconAd2", typeof(IconAdManager2));
-		for (int i = 1; i <= 2; i++) { Off("iconText" + i, L); Off("iconImage" + i, typeof(UI2DSprite)); }
+		for (int i = 1; i <= 2; i++) { Off("iconText" + i, L).GetComponent<UILabel>().text = "おすすめアプリ"; Off("iconImage" + i, typeof(UI2DSprite)); }
 		foreach (Type t in new[] { typeof(alien1Demo1Script), typeof(alien1Demo3Script), typeof(alien1Demo4Script), typeof(alien1Demo5Script), typeof(alien2demo2script), typeof(alien3demo2script) })
 			Obj(t.Name.Replace("Script", "").Replace("script", ""), t);
 
@@ -196,6 +196,7 @@ public class Scene
 		var icon1 = C<IconAdManager>("IconAd1");
 		var icon2 = C<IconAdManager2>("IconAd2");
 		icon1.textURL = icon2.Android_textURL = "file://IconAds/list.csv";
+		icon1.default_Android_URL = icon2.default_Android_URL = "https://apps.example/android/default";
 		icon1.reflashTime = icon2.reflashTime = 10;
 		icon1.iconText = objects["iconText1"]; icon1.iconImage = objects["iconImage1"];
 		icon2.iconText = objects["iconText2"]; icon2.iconImage = objects["iconImage2"];
