@@ -232,9 +232,10 @@ public class CraneRuleTests
 		{
 			var p = Play.Later("NUMOFPAGE=" + pages);
 			p.Do("wait 0.1");
-			return p["back"].GetComponent<SpriteRenderer>().sprite.name;
+			// Exactly one character set shows, the one for the page count.
+			return p["back"].GetComponent<SpriteRenderer>().sprite.name + " " + string.Join(",", p["back"].GetComponent<BackScript>().backCharSet.Where(g => g.activeSelf).Select(g => g.name));
 		});
-		Assert.Equal(new[] { "backImage1", "backImage2", "backImage3", "backImage4" }, starts);
+		Assert.Equal(new[] { "backImage1 backCharSet1", "backImage2 backCharSet2", "backImage3 backCharSet3", "backImage4 backCharSet4" }, starts);
 
 		var play = Play.Later("NUMOFPAGE=51");
 		play.Do("wait 0.1");
@@ -322,5 +323,16 @@ public class CraneRuleTests
 		play.Do("tap Coin(Clone)", "wait 0.5");
 		Assert.Equal(TUTORIAL.TUTORIAL_FINISHED, play.gc.tutorialStage);
 		Assert.DoesNotContain(GameObject.all, g => g.name.StartsWith("tutorial") && g.name.EndsWith("(Clone)"));
+	}
+
+	[Fact]
+	public void ARestartMidTutorialGoesOnFromTheSavedStage()
+	{
+		var play = new Play(Play.Save("FLAGFIRSTLAUNCH=0", "TUTORIALSTAGE=1", "NUMOFCOIN=6"));
+		play.Do("wait 5", "tap CoinInsertArea", "wait 1", "quit");
+		Assert.Equal(4, play.gc.numOfCoin);
+		Assert.Equal(TUTORIAL.ROTATE_LEVER_AFTER, play.gc.tutorialStage);
+		Assert.NotNull(GameObject.Find("tutorial2Prefab(Clone)"));
+		Assert.Equal((int)TUTORIAL.ROTATE_LEVER_AFTER, PlayerPrefs.GetInt("TUTORIALSTAGE"));
 	}
 }

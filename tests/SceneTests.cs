@@ -52,7 +52,7 @@ public class SceneTests
 	[Fact]
 	public void TheBookShowsAPageOfKeyHolders()
 	{
-		var play = Play.Later("HAVEITEM=0,1,0,2");
+		var play = Play.Later("HAVEITEM=0,1,0,2,0,0,0,0,0,1");
 		play.Do("wait 6", "click bookButton", "wait 1");
 		Assert.Equal(SCENE.COLLECTION, play.cam.scene);
 		Assert.Equal(0f, play["collectWindow"].transform.position.x);
@@ -74,6 +74,9 @@ public class SceneTests
 		Assert.Equal(-2.75f, play["Itemwindow"].transform.position.y);
 		Assert.Equal("◆アイテム003◆", play.Text("itemNameLabel"));
 		Assert.False(play["newLabel"].activeSelf);
+		// Item 9's key holder lies over CoinInsertArea; the book is nearer the camera.
+		play.Do("click Itemwindow", "wait 1", "tap 1.5 0", "wait 1");
+		Assert.Equal("◆アイテム009◆", play.Text("itemNameLabel"));
 		play.Do("click Itemwindow", "wait 1", "click RButton", "wait 0.1");
 		Assert.Equal("標本-2", play.Text("titleLabel"));
 		Assert.Equal(15, Count("KeyHolder(Clone)"));

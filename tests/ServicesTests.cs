@@ -146,7 +146,8 @@ public class ServicesTests
 		offline["IconAd2"].GetComponent<IconAdManager2>().Android_textURL = "file:///nonexistent/list.csv";
 		offline.Do("wait 6");
 		Assert.True(offline["iconText1"].activeSelf && offline["iconImage1"].activeSelf && offline["iconText2"].activeSelf);
-		Assert.Contains("urls: (null)", offline.Do("click PRButton2", "state"));
+		Assert.DoesNotContain("", new[] { offline.Text("iconText1"), offline.Text("iconText2") });
+		Assert.Contains("urls: https://apps.example/android/default, https://apps.example/android/default", offline.Do("click PRButton1", "click PRButton2", "state"));
 	}
 
 	[Fact]
