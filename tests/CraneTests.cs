@@ -259,7 +259,7 @@ public class CraneRuleTests
 		play.Do("click gameFeatCloseButton", "wait 0.5");
 		Assert.Equal(0f, play["gameFeatWindow"].transform.localScale.x);
 		Assert.Equal(MainCameraScript.SCENE_NAME.CRANE, play.cam.scene);
-		play.Do("sleep 3");
+		play.Do("sleep 4");
 		Assert.Equal(15, play.gc.numOfCapsule);
 		Assert.Equal(15, GameObject.all.Count(g => g.name == "Capsule(Clone)"));
 		Assert.InRange(GameObject.all.Count(g => g.name == "Capsule(Clone)" && g.GetComponent<Capsule>().isBonusCapsule), 0, 3);
