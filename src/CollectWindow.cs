@@ -502,9 +502,9 @@ public class CollectWindow : MonoBehaviour {
 
 		//Lナビの描画判断する
 		//アイテム数を一ページ数で割り、端数があれば1ページ足す
-		int maxPage = gameController.GetComponent<GameControllerScript>().itemDataInSeries.GetUpperBound(0)/15;
+		int maxPage = (gameController.GetComponent<GameControllerScript>().itemDataInSeries.GetUpperBound(0)+1)/15;
 		int amari;
-		if(gameController.GetComponent<GameControllerScript>().itemDataInSeries.GetUpperBound(0)%15!=0){
+		if((gameController.GetComponent<GameControllerScript>().itemDataInSeries.GetUpperBound(0)+1)%15!=0){
 			amari = 1;
 		}else{
 			amari = 0;
