@@ -27,6 +27,7 @@ public class DemoPanelScript : MonoBehaviour {
 	}
 
 	public void EndDemoGif() {
+		iTween.Stop(gameObject);
 		GifFadeOut();
 		BackFadeOut();
 	}

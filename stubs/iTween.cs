@@ -2,6 +2,7 @@
 // scaled game time (linear easing), onupdate/oncomplete are sent by name to the tweened object's
 // behaviours, and the end value is exact. A tween waits while its object is inactive; a new move,
 // scale or rotate tween replaces a running one of its kind, unless both head for the same end.
+// Stop ends every tween of an object, delayed ones too.
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
@@ -42,6 +43,7 @@ public class iTween
 
 	static float Get(Hashtable args, string key, float otherwise) { return args.ContainsKey(key) ? System.Convert.ToSingle(args[key]) : otherwise; }
 
+	public static void Stop(GameObject target) { tweens.RemoveAll(t => t.target == target); }
 	public static void Reset() { tweens.Clear(); }
 
 	// One frame of every tween.
