@@ -1012,7 +1012,7 @@ public class GameControllerScript : MonoBehaviour {
 			gettingItemNoInSeries = temp;
 			return;
 		}
-		dice -= PAGE_RATE;
+		dice -= pageRate;
 
 		//アイテム確率
 
