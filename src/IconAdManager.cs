@@ -19,6 +19,7 @@ public class IconAdManager : MonoBehaviour {
 	private List<IconData> iconData = new List<IconData>();
 	private int    iconNo   = -1;
 	private int    numOfLine = -1;
+	private Sprite iconSprite;
 	public struct IconData 
 	{
         public string text;
@@ -81,6 +82,11 @@ public class IconAdManager : MonoBehaviour {
 			Texture2D tex = www.texture;
 			
 			Sprite sprite = Sprite.Create (tex, new Rect (0, 0, tex.width, tex.height), new Vector2 (0.5f, 0.5f));
+			if ( iconSprite != null ) {
+				Destroy( iconSprite.texture );
+				Destroy( iconSprite );
+			}
+			iconSprite = sprite;
 			iconImage.GetComponent<UI2DSprite>().sprite2D = sprite;
 
 			iconImage.SetActive( true );

@@ -21,6 +21,7 @@ public class IconAdManager2 : MonoBehaviour {
 	private List<IconData> iconData = new List<IconData>();
 	private int iconNo = -1;
 	private int numOfLine = -1;
+	private Sprite iconSprite;
 
     // 広告のデータ
 	public struct IconData
@@ -94,6 +95,12 @@ public class IconAdManager2 : MonoBehaviour {
 			
 			// テクスチャを生成
 			Sprite sprite = Sprite.Create( tex, new Rect( 0, 0, tex.width, tex.height ), new Vector2( 0.5f, 0.5f ) );
+			if( iconSprite != null )
+			{
+				Destroy( iconSprite.texture );
+				Destroy( iconSprite );
+			}
+			iconSprite = sprite;
 			iconImage.GetComponent<UI2DSprite>().sprite2D = sprite;
 			
 			iconImage.SetActive( true );

@@ -41,7 +41,8 @@ namespace UnityEngine
 
 	public class Sprite : Object
 	{
-		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) { return new Sprite { name = texture.name }; }
+		public Texture2D texture;
+		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) { return new Sprite { name = texture.name, texture = texture }; }
 	}
 
 	public class Texture2D : Object { public int width = 1, height = 1; }

@@ -286,7 +286,7 @@ namespace UnityEngine
 		static void Kill(Object o)
 		{
 			if (o is Component c) { c.destroyed = true; c.gameObject.components.Remove(c); return; }
-			var g = (GameObject)o;
+			if (!(o is GameObject g)) { o.destroyed = true; return; }
 			foreach (Transform child in g.transform) Kill(child.gameObject);
 			g.transform.parent?.children.Remove(g.transform);
 			g.destroyed = true;
