@@ -97,6 +97,11 @@ public class SceneTests
 		Assert.Equal("標本-20", play.Text("titleLabel"));
 		Assert.False(play["RButton"].activeSelf);
 		Assert.True(play["LButton"].activeSelf);
+		// 16 items make two pages: the first has a right button.
+		play.gc.itemDataInSeries = play.gc.itemDataInSeries.Take(16).ToArray();
+		play["collectWindow"].GetComponent<CollectWindow>().setPage(1);
+		play.Do("click LButton", "wait 0.1");
+		Assert.True(play["RButton"].activeSelf);
 		Assert.Equal(0, UnityEngine.Debug.exceptions);
 	}
 
@@ -149,10 +154,13 @@ public class SceneTests
 		Assert.Equal(-6f, play["machine"].transform.position.y);
 		Assert.False(play["capsulesArea"].activeSelf);
 		Assert.InRange(play["BGMSpeaker"].GetComponent<AudioSource>().volume, 0f, 0.7f);
+		// The GIF, ended before its delayed fade-in, stays faded out.
+		play["demoPanel"].GetComponent<DemoPanelScript>().EndDemoGif();
 		play.Do("send MainCamera showSkipBtn", "click skipButton2");
 		Assert.Equal(7f, Time.timeScale);
 		play.Do("tap ItemWindowBackBlocker", "wait 1");
 		Assert.Equal(EVENT.ALIEN, play.cam.eventName);
+		Assert.Equal(0f, play["demoGif"].GetComponent<SpriteRenderer>().color.a);
 		string s = play.Do("tap ItemWindowBackBlocker", "wait 1", "state");
 		Assert.Contains("ADG.loadADG, ADG.showADG", s);
 		Assert.Equal(1f, Time.timeScale);
