@@ -125,17 +125,17 @@ public class Capsule : MonoBehaviour
         for (int i = 0; i < obj.transform.childCount; i++) {
             GameObject particle = obj.transform.GetChild(i).gameObject;
             particle.SetActive(true);
-            ParticleSystem ps = (ParticleSystem)particle.GetComponent<ParticleSystem>();
-            ((Renderer)ps.GetComponent<Renderer>()).sortingLayerName = "GUI";
+            ParticleSystem ps = particle.GetComponent<ParticleSystem>();
+            ps.GetComponent<Renderer>().sortingLayerName = "GUI";
         }
-        ParticleSystem system = (ParticleSystem)obj.GetComponent<ParticleSystem>();
-        ((Renderer)system.GetComponent<Renderer>()).sortingLayerName = "GUI";
+        ParticleSystem system = obj.GetComponent<ParticleSystem>();
+        system.GetComponent<Renderer>().sortingLayerName = "GUI";
         // Only a looping root system gets CFX3_AutoStopLoopedEffect and CFX_AutoDestructShuriken
         // added; a non-looping one gets neither here.
-        if ((UnityEngine.Object)system != (UnityEngine.Object)null && system.loop)
+        if (system != null && system.loop)
         {
-            ((Component)system).gameObject.AddComponent<CFX3_AutoStopLoopedEffect>();
-            ((Component)system).gameObject.AddComponent<CFX_AutoDestructShuriken>();
+            system.gameObject.AddComponent<CFX3_AutoStopLoopedEffect>();
+            system.gameObject.AddComponent<CFX_AutoDestructShuriken>();
         }
         this.soundController.GetComponent<SoundController>().playSE(capsuleSpawnSE);
     }
@@ -177,15 +177,15 @@ public class Capsule : MonoBehaviour
         {
             GameObject particle = obj.transform.GetChild(i).gameObject;
             particle.SetActive(true);
-            ParticleSystem ps = (ParticleSystem)particle.GetComponent<ParticleSystem>();
-            ((Renderer)ps.GetComponent<Renderer>()).sortingLayerName = "GUI";
+            ParticleSystem ps = particle.GetComponent<ParticleSystem>();
+            ps.GetComponent<Renderer>().sortingLayerName = "GUI";
         }
-        ParticleSystem system = (ParticleSystem)obj.GetComponent<ParticleSystem>();
-        ((Renderer)system.GetComponent<Renderer>()).sortingLayerName = "GUI";
-        if ((UnityEngine.Object)system != (UnityEngine.Object)null && system.loop)
+        ParticleSystem system = obj.GetComponent<ParticleSystem>();
+        system.GetComponent<Renderer>().sortingLayerName = "GUI";
+        if (system != null && system.loop)
         {
-            ((Component)system).gameObject.AddComponent<CFX3_AutoStopLoopedEffect>();
-            ((Component)system).gameObject.AddComponent<CFX_AutoDestructShuriken>();
+            system.gameObject.AddComponent<CFX3_AutoStopLoopedEffect>();
+            system.gameObject.AddComponent<CFX_AutoDestructShuriken>();
         }
         this.soundController.GetComponent<SoundController>().playSE(this.capsuleOpenSE);
     }

@@ -97,16 +97,16 @@ public class Coin : MonoBehaviour
         {
             GameObject particle = obj.transform.GetChild(i).gameObject;
             particle.SetActive(true);
-            ParticleSystem ps = (ParticleSystem)particle.GetComponent<ParticleSystem>();
-            ((Renderer)ps.GetComponent<Renderer>()).sortingLayerName = "GUI";
+            ParticleSystem ps = particle.GetComponent<ParticleSystem>();
+            ps.GetComponent<Renderer>().sortingLayerName = "GUI";
         }
-        ParticleSystem system = (ParticleSystem)obj.GetComponent<ParticleSystem>();
-        ((Renderer)system.GetComponent<Renderer>()).sortingLayerName = "GUI";
+        ParticleSystem system = obj.GetComponent<ParticleSystem>();
+        system.GetComponent<Renderer>().sortingLayerName = "GUI";
         // Only a looping root system gets the two extra components added.
-        if ((UnityEngine.Object)system != (UnityEngine.Object)null && system.loop)
+        if (system != null && system.loop)
         {
-            ((Component)system).gameObject.AddComponent<CFX3_AutoStopLoopedEffect>();
-            ((Component)system).gameObject.AddComponent<CFX_AutoDestructShuriken>();
+            system.gameObject.AddComponent<CFX3_AutoStopLoopedEffect>();
+            system.gameObject.AddComponent<CFX_AutoDestructShuriken>();
         }
     }
 
@@ -126,15 +126,15 @@ public class Coin : MonoBehaviour
             // prefab are dropped.
             particle.transform.position = new Vector3(this.transform.position.x, this.transform.position.y, this.transform.position.z);
             particle.SetActive(true);
-            ParticleSystem ps = (ParticleSystem)particle.GetComponent<ParticleSystem>();
-            ((Renderer)ps.GetComponent<Renderer>()).sortingLayerName = "GUI";
+            ParticleSystem ps = particle.GetComponent<ParticleSystem>();
+            ps.GetComponent<Renderer>().sortingLayerName = "GUI";
         }
-        ParticleSystem system = (ParticleSystem)obj.GetComponent<ParticleSystem>();
-        ((Renderer)system.GetComponent<Renderer>()).sortingLayerName = "GUI";
-        if ((UnityEngine.Object)system != (UnityEngine.Object)null && system.loop)
+        ParticleSystem system = obj.GetComponent<ParticleSystem>();
+        system.GetComponent<Renderer>().sortingLayerName = "GUI";
+        if (system != null && system.loop)
         {
-            ((Component)system).gameObject.AddComponent<CFX3_AutoStopLoopedEffect>();
-            ((Component)system).gameObject.AddComponent<CFX_AutoDestructShuriken>();
+            system.gameObject.AddComponent<CFX3_AutoStopLoopedEffect>();
+            system.gameObject.AddComponent<CFX_AutoDestructShuriken>();
         }
     }
 }
