@@ -83,7 +83,7 @@ public class CollectWindow : MonoBehaviour {
 		for(int i=0; i<15; i++){
 
 			int itemNo = page*15 + i;
-			GameObject newKeyHolder = (GameObject)Instantiate(keyHolderPrefab);
+			GameObject newKeyHolder = Instantiate(keyHolderPrefab);
 			newKeyHolder.SetActive(false);
 			newKeyHolder.transform.parent = this.transform;
 
@@ -452,7 +452,7 @@ public class CollectWindow : MonoBehaviour {
 
 	//演出を出す
 	private void showUnlockEffect(GameObject obj){
-		GameObject newEffect = (GameObject)Instantiate(unlockParticle);
+		GameObject newEffect = Instantiate(unlockParticle);
 		newEffect.transform.position = new Vector3(
 			obj.transform.position.x,
 			obj.transform.position.y,

@@ -375,14 +375,14 @@ public class GameControllerScript : MonoBehaviour {
 		//リンフォース
 		if (capsulesArea.activeSelf) {
 			if (numOfCapsule<=0){
-				TimeSpan remain = TimeSpan.FromSeconds ((float)CAPSULE_RESPAWN_TIME) - (System.DateTime.UtcNow - capsuleSapwnTime);
+				TimeSpan remain = TimeSpan.FromSeconds (CAPSULE_RESPAWN_TIME) - (System.DateTime.UtcNow - capsuleSapwnTime);
 				remainLabel.GetComponent <UILabel> ().text = remain.Minutes + ":" + remain.Seconds.ToString ("00");
 
 				remainLabelGF.GetComponent <UILabel> ().text = remain.Minutes + ":" + remain.Seconds.ToString ("00");
 
 				TimeSpan sapwnTime = (System.DateTime.UtcNow - capsuleSapwnTime);
 
-				if (sapwnTime >= TimeSpan.FromSeconds ((float)CAPSULE_RESPAWN_TIME)) {
+				if (sapwnTime >= TimeSpan.FromSeconds (CAPSULE_RESPAWN_TIME)) {
 
 					int chance = UnityEngine.Random.Range (0, 100 + 1);
 					if (chance < 5) {
@@ -415,8 +415,8 @@ public class GameControllerScript : MonoBehaviour {
 				TimeSpan corinSpawnTime = System.DateTime.UtcNow - lastDateTime;
 
 
-				if (corinSpawnTime >= TimeSpan.FromSeconds ((float)COIN_RESPAWN_TIME)) {
-					while(corinSpawnTime>=TimeSpan.FromSeconds ((float)COIN_RESPAWN_TIME)){
+				if (corinSpawnTime >= TimeSpan.FromSeconds (COIN_RESPAWN_TIME)) {
+					while(corinSpawnTime>=TimeSpan.FromSeconds (COIN_RESPAWN_TIME)){
 						//ドロップ枚数の上限番を超えていないか
 						if(numOfDropingCoin+respawnCoin < numOfDropingCoinMax){
 							Invoke ("dropCoin",delay+=0.1f);
@@ -424,7 +424,7 @@ public class GameControllerScript : MonoBehaviour {
 						}
 
 						//複数回時間が立っている場合は複数回ループした閾値分減らし、最終孵化時刻を更新
-						corinSpawnTime -= TimeSpan.FromSeconds ((float)COIN_RESPAWN_TIME);
+						corinSpawnTime -= TimeSpan.FromSeconds (COIN_RESPAWN_TIME);
 						lastDateTime = System.DateTime.UtcNow;
 					}
 				}
@@ -441,7 +441,7 @@ public class GameControllerScript : MonoBehaviour {
 	private void showTutorial () {
 		switch (tutorialStage) {
 		case TUTORIAL_NAME.INSERT_COIN:
-			tutorialObj = Instantiate (tutorial1Prefab) as GameObject;
+			tutorialObj = Instantiate (tutorial1Prefab);
 			tutorialObj.SetActive (true);
 			tutorialStage++;
 			break;
@@ -449,7 +449,7 @@ public class GameControllerScript : MonoBehaviour {
 			break;
 		
 		case TUTORIAL_NAME.ROTATE_LEVER:
-			tutorialObj = Instantiate (tutorial2Prefab) as GameObject;
+			tutorialObj = Instantiate (tutorial2Prefab);
 			tutorialObj.SetActive (true);
 			tutorialStage++;
 			break;
@@ -457,7 +457,7 @@ public class GameControllerScript : MonoBehaviour {
 			break;
 
 		case TUTORIAL_NAME.GET_CAPSULE:
-			tutorialObj = Instantiate (tutorial3Prefab) as GameObject;
+			tutorialObj = Instantiate (tutorial3Prefab);
 			tutorialObj.SetActive (true);
 			tutorialStage++;
 			break;
@@ -468,7 +468,7 @@ public class GameControllerScript : MonoBehaviour {
 			break;
 		
 		case TUTORIAL_NAME.CHENGE_SCENE:
-			tutorialObj = Instantiate (tutorial4Prefab) as GameObject;
+			tutorialObj = Instantiate (tutorial4Prefab);
 			tutorialObj.SetActive (true);
 			tutorialStage++;
 			break;
@@ -476,7 +476,7 @@ public class GameControllerScript : MonoBehaviour {
 			break;
 
 		case TUTORIAL_NAME.GET_COIN:
-			tutorialObj = Instantiate (tutorial5Prefab) as GameObject;
+			tutorialObj = Instantiate (tutorial5Prefab);
 			tutorialObj.SetActive (true);
 			tutorialStage++;
 			break;
@@ -682,7 +682,7 @@ public class GameControllerScript : MonoBehaviour {
 		int temp = numOfBonusCapsule;
 
 		for (int i = 0; i < val; i++) {
-			GameObject capuleObj = Instantiate(capsulePrefab) as GameObject;
+			GameObject capuleObj = Instantiate(capsulePrefab);
 			capuleObj.transform.position = new Vector3(UnityEngine.Random.Range(-1.0f, 1.0f), UnityEngine.Random.Range(2.0f, 2.1f), 0);
 			capuleObj.transform.eulerAngles = new Vector3(0, 0, UnityEngine.Random.Range(0.0f, 360.0f));
 			capuleObj.GetComponent<Capsule>().capsleKind = (Capsule.CAPSULE_KIND)UnityEngine.Random.Range(0, 5+1);
@@ -716,7 +716,7 @@ public class GameControllerScript : MonoBehaviour {
 
 		if (numOfDropingCoin < numOfDropingCoinMax) {
 			soundController.GetComponent<SoundController>().playSE (coinSpawnSE);
-			GameObject coinObj = Instantiate (coinPrefab) as GameObject;
+			GameObject coinObj = Instantiate (coinPrefab);
 			coinObj.transform.position = new Vector3 (UnityEngine.Random.Range (-1.8f, 1.8f),UnityEngine.Random.Range (-5.0f, -7.8f), 0);
 			coinObj.GetComponent<Coin> ().coinKind = 0;
 			coinObj.SetActive (true);
@@ -729,7 +729,7 @@ public class GameControllerScript : MonoBehaviour {
 	}
 
 	public void redropCoin () {
-		GameObject coinObj = Instantiate (coinPrefab) as GameObject;
+		GameObject coinObj = Instantiate (coinPrefab);
 		coinObj.transform.position = new Vector3 (UnityEngine.Random.Range (-1.8f, 1.8f),UnityEngine.Random.Range (-5.0f, -7.8f), 0);
 		coinObj.GetComponent<Coin> ().coinKind = 0;
 		coinObj.SetActive (true);
@@ -1061,7 +1061,7 @@ public class GameControllerScript : MonoBehaviour {
 		//予備のカプセル枠がある場合は枠に余裕を持たせる
 		if ((NUM_OF_CAPSULE_MAX-numOfCapsule)>=val) {
 			for (int i = 0; i < val; i++) {
-				GameObject capuleObj = Instantiate(capsulePrefab) as GameObject;
+				GameObject capuleObj = Instantiate(capsulePrefab);
 				capuleObj.transform.position = new Vector3(UnityEngine.Random.Range(-1.0f, 1.0f), UnityEngine.Random.Range(2.0f, 2.1f), 0);
 				capuleObj.transform.eulerAngles = new Vector3(0, 0, UnityEngine.Random.Range(0.0f, 360.0f));
 				capuleObj.GetComponent<Capsule>().capsleKind = (Capsule.CAPSULE_KIND)UnityEngine.Random.Range(0, 5+1);

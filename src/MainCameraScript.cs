@@ -876,7 +876,7 @@ public class MainCameraScript : MonoBehaviour
     }
 
     private void changeSeriesEffect() {
-        GameObject effect = (GameObject)Instantiate(machineChangeEffect);
+        GameObject effect = Instantiate(machineChangeEffect);
         effect.transform.position = new Vector3(0.0f, -4.0f, 0.0f);
         effect.transform.localScale = new Vector3(3, 100, 0);
         effect.SetActive(true);
