@@ -560,17 +560,13 @@ public class GameControllerScript : MonoBehaviour {
 
 	//レベルを参照し、アンロック最低ガチャ回数を照会
 	public int getUnlockExp (int level) {
-		int exp = numOfUnlockExp [level];
-
-		return exp;
+		return numOfUnlockExp [level];
 	}
 
 	//シリーズ完了率を返す
 	//代入は別の場所で行う
 	public int getSeriesCompRate () {
-		int temp = (int)((float)getNumberOfHavingSeries () / (float)(seriesData.GetUpperBound (0)) * 100);
-		
-		return temp;
+		return (int)((float)getNumberOfHavingSeries () / (float)(seriesData.GetUpperBound (0)) * 100);
 	}
 
 	//完了できているシリーズを返す
@@ -589,9 +585,7 @@ public class GameControllerScript : MonoBehaviour {
 	//現在のシリーズ完了率を返す
 	//代入は別の場所で行う
 	public int getCompRate () {
-		int temp = (int)((float)getNumberOfHavingItem () / (float)getNumberOfItem (seriesNo) * 100);
-		
-		return temp;
+		return (int)((float)getNumberOfHavingItem () / (float)getNumberOfItem (seriesNo) * 100);
 	}
 
 	//所持アイテムを何度も照会するより、これを使用して照会すべし。なお引数はなしである。
@@ -611,9 +605,7 @@ public class GameControllerScript : MonoBehaviour {
 
 	//指定シリーズの完了率を返す
 	public int getCompRate (int wantsSriesNo) {
-		int temp = (int)((float)getNumberOfHavingItem (wantsSriesNo) / (float)getNumberOfItem (wantsSriesNo) * 100);
-		
-		return temp;
+		return (int)((float)getNumberOfHavingItem (wantsSriesNo) / (float)getNumberOfItem (wantsSriesNo) * 100);
 	}
 
 	//指定シリーズで所有するアイテムの枚数を得る
@@ -1008,8 +1000,7 @@ public class GameControllerScript : MonoBehaviour {
 		}
 
 		if (dice < pageRate) {
-			temp = -1;
-			gettingItemNoInSeries = temp;
+			gettingItemNoInSeries = -1;
 			return;
 		}
 		dice -= pageRate;
@@ -1336,8 +1327,6 @@ public class GameControllerScript : MonoBehaviour {
 	//adfurikunMovie用
 	private void MovieRewardCallback(ArrayList vars) {
 		int status = (int)vars[0];
-		string app = (string)vars[1];
-		string reward = (string)vars[2];
 		AdfurikunMovieRewardUtility.ADF_MovieStatus adfMovieStatus = (AdfurikunMovieRewardUtility.ADF_MovieStatus)status;
 		switch (adfMovieStatus) {
 		case AdfurikunMovieRewardUtility.ADF_MovieStatus.PrepareSuccess:

@@ -129,6 +129,5 @@ public class GetItem : MonoBehaviour {
 
     public void setGetItemSprite()
     {
-        int itemNo = gameController.GetComponent<GameControllerScript>().gettingItemNoInSeries;
     }
 }
