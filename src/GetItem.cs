@@ -114,7 +114,7 @@ public class GetItem : MonoBehaviour {
         collectWindowBtns.SetActive( true );
 
         if ( gameController.GetComponent<GameControllerScript>().tutorialStage == GameControllerScript.TUTORIAL_NAME.ITEM_DISC_SHOWING 
-          && gameController.GetComponent<GameControllerScript>().numOfCoin < 2) 
+          && gameController.GetComponent<GameControllerScript>().numOfCoin < GameControllerScript.PLAY_COST) 
         {
             gameController.GetComponent<GameControllerScript>().tutorialStageUp();
         }
