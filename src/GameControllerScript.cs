@@ -187,7 +187,6 @@ public class GameControllerScript : MonoBehaviour {
 		Application.targetFrameRate = 30;
 		openningPanel.SetActive (true);
 
-		//[ data data/itemData.csv ]
 		string[,] itemDataCsvGrid = CSVReader.SplitCsvGrid (itemDataCSV.text);
 		itemData = new ItemData[itemDataCsvGrid.GetUpperBound (1)];
 		for (int i = 1; i < itemDataCsvGrid.GetUpperBound(1); i++) {
@@ -206,7 +205,6 @@ public class GameControllerScript : MonoBehaviour {
 			itemData [i].shareRate = int.Parse (itemDataCsvGrid [12, i]);
 		}
 
-		// [ data data/seriesData.csv]
 		string[,] seriesDataCsvGrid = CSVReader.SplitCsvGrid (seriesDataCSV.text);
 		seriesData = new SeriesData[seriesDataCsvGrid.GetUpperBound (1)];
 		for (int i = 1; i < seriesDataCsvGrid.GetUpperBound(1); i++) {
@@ -220,7 +218,6 @@ public class GameControllerScript : MonoBehaviour {
 			seriesData [i].backPicFileName = seriesDataCsvGrid [7, i];
 		}
 
-		// [ data data/scenarioData.csv]
 		string[,] scenarioDataCsvGrid = CSVReader.SplitCsvGrid (scenarioDataCSV.text);
 		scenarioData = new ScenarioData[scenarioDataCsvGrid.GetUpperBound (1)];
 		for (int i = 1; i < scenarioDataCsvGrid.GetUpperBound(1); i++) {

@@ -17,7 +17,7 @@ public class StartTests
 		Assert.Equal(0, UnityEngine.Debug.exceptions);
 	}
 
-	// The start issue's run: a first launch through one capsule, then a second start on the save.
+	// A first launch through one capsule, then a second start on the save.
 	[Fact]
 	public void FirstLaunchPlaysTheLongOpeningAndALaterOneTheShort()
 	{
